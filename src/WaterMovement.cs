@@ -1,0 +1,17 @@
+using UnityEngine;
+
+
+[System.Serializable]
+public class WaterMovement : MonoBehaviour {
+	public Renderer m_waterSurface;
+
+
+	
+	public	void Update (){
+		var time = Time.time;
+		// Offset swings between 0 and 0.05, one full cycle every 10 seconds.
+		var t = Mathf.PingPong (time * 0.2f, 1.0f) * 0.05f;
+		m_waterSurface.material.mainTextureOffset = new Vector2 (t, t);
+	}
+
+}
