@@ -1,0 +1,7 @@
+// Stand-in for the GUI plugin's UIManager (EZ GUI).
+using UnityEngine;
+
+public class UIManager : MonoBehaviour
+{
+    public float dragThreshold = 8f;
+}
