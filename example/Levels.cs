@@ -63,8 +63,11 @@ public static class Levels {
 	static Vector2 ScreenPoint(string[] words) {
 		if(words.Length > 2) return new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
 		GameObject target = Host.Find(words[1]);
+		// The middle of what a person sees: the collider's centre, else the object's position.
+		Collider collider = target.GetComponent<Collider>();
+		Vector3 point = null == collider ? target.transform.position : collider.bounds.center;
 		foreach(Camera camera in new[] { Find<Camera>("PuzzleCamera"), Find<Camera>("GUICamera"), Camera.main }) {
-			if(null != camera && 0 != (camera.cullingMask & (1 << target.layer))) return camera.WorldToScreenPoint(target.transform.position);
+			if(null != camera && 0 != (camera.cullingMask & (1 << target.layer))) return camera.WorldToScreenPoint(point);
 		}
 		return Vector2.zero;
 	}
@@ -250,14 +253,19 @@ public static class Levels {
 		traySprite.AddComponent<AutoScaleSprite>();
 		gameControl.m_puzzleBackground = Make("PuzzleBackground", new Vector3(0, 0, 10), null, PUZZLE_LAYER);
 
-		Vector3[] slots = { new Vector3(-150, 100, 9), new Vector3(50, -80, 9), new Vector3(250, 150, 9) };
+		Vector3[] slots = { new Vector3(-150, 100, 9), new Vector3(50, -80, 9), new Vector3(150, 150, 9) };
 		Vector3[] sizes = { new Vector3(120, 100, 1), new Vector3(100, 140, 1), new Vector3(140, 90, 1) };
 		gameControl.m_puzzlePieces = new PuzzlePiece[slots.Length];
 		for(int i = 0; i < slots.Length; ++i) {
 			GameObject piece = Make("Piece" + (i + 1), new Vector3(0, 0, GameControl.s_inactivePieceDepth), side.transform, PIECE_LAYER);
 			PuzzlePiece puzzlePiece = piece.AddComponent<PuzzlePiece>();
 			puzzlePiece.m_puzzleSlot = Make("Slot" + (i + 1), slots[i], null, PUZZLE_LAYER).transform;
-			Box<BoxCollider>(piece, sizes[i]);
+			// GameControl.Start lays the pieces out by their top-left corner (the top at the running height, the
+			// left at the tray's middle less half the width), so a piece, and its slot's hole, hang down-right of
+			// the position.
+			Vector3 pivot = new Vector3(sizes[i].x / 2, -sizes[i].y / 2, 0);
+			Box<BoxCollider>(piece, sizes[i]).center = pivot;
+			Box<BoxCollider>(puzzlePiece.m_puzzleSlot.gameObject, sizes[i]).center = pivot;
 			piece.AddComponent<MeshRenderer>();
 			gameControl.m_puzzlePieces[i] = puzzlePiece;
 		}

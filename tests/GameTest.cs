@@ -49,7 +49,7 @@ public abstract class GameTest : IDisposable {
 	public void Dispose() {
 		Host.Reset();
 		Console.SetOut(m_console);
-		Assert.DoesNotContain("Error: ", m_log.ToString());
+		Assert.DoesNotContain("Exception", m_log.ToString());
 		if(Directory.Exists(m_dataFolder)) Directory.Delete(m_dataFolder, true);
 	}
 }
