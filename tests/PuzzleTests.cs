@@ -49,7 +49,7 @@ public class PuzzleTests : GameTest {
 		PuzzlePiece piece = Find<PuzzlePiece>("Piece2");
 		Vector3 start = piece.transform.position;
 		Vector3 p = Game.m_puzzleCamera.WorldToScreenPoint(start);
-		int x = (int) p.x + 20, y = (int) p.y;
+		int x = (int) p.x + 20, y = (int) p.y - 20;
 		// Grabbed off its centre: the piece follows the finger by the finger's move, not onto it.
 		Run("touch " + x + " " + y, "drag " + (x + 300) + " " + y);
 		Assert.Equal(new Vector3(start.x + 300, start.y, GameControl.s_activePieceDepth), piece.transform.position);
