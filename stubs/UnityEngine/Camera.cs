@@ -102,8 +102,6 @@ namespace UnityEngine {
 					nearest = d;
 					hit = true;
 					hitInfo.collider = col;
-					hitInfo.distance = d;
-					hitInfo.point = ray.origin + ray.direction * d;
 				}
 			}
 			return hit;

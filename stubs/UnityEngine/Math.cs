@@ -195,7 +195,5 @@ namespace UnityEngine {
 
 	public struct RaycastHit {
 		public Collider collider;
-		public float distance;
-		public Vector3 point;
 	}
 }

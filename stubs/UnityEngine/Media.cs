@@ -79,8 +79,6 @@ namespace UnityEngine {
 			if(null == clip) clip = animationClip;
 		}
 
-		public bool IsPlaying(string name) { return this[name].enabled; }
-
 		public bool Play(string name) {
 			this[name].enabled = true;
 			Console.WriteLine("animation: " + gameObject.name + " plays " + name);

@@ -37,7 +37,6 @@ namespace UnityEngine {
 		}
 
 		internal Object ShallowCopy() { return (Object) MemberwiseClone(); }
-		public override string ToString() { return name; }
 	}
 
 	public class Component : Object {
@@ -45,7 +44,6 @@ namespace UnityEngine {
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject.transform; } }
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
-		public string tag { get { return m_gameObject.tag; } }
 		public Collider collider { get { return (Collider) GetComponent(typeof(Collider)); } }
 		public Animation animation { get { return (Animation) GetComponent(typeof(Animation)); } }
 		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
