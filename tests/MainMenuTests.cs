@@ -26,7 +26,8 @@ public class MainMenuTests : GameTest {
 	[Fact]
 	public void LaterAdManagerIgnoresTheLoadOfTheMenu() {
 		Start(0);
-		DataStorage.SetAllPuzzlesUnlocked(true);
+		StoreBilling.MakeProductPaid(PuzzlePurchaseManager.UNLOCK_ALL_PUZZLES_PRODUCT_ID);
+		Run("click PurchaseDialog PurchaseButtonClicked");
 		Start(0);
 		Run("level 1", "level 0", "wait 0.1");
 		Assert.Equal(0, Count("ad banner"));
