@@ -85,11 +85,11 @@ public static class Levels {
 		return go;
 	}
 
-	static T Box<T>(GameObject go, Vector3 size, bool isTrigger = false) where T : Component {
+	static BoxCollider Box(GameObject go, Vector3 size, bool isTrigger = false) {
 		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.size = size;
 		box.isTrigger = isTrigger;
-		return go.GetComponent<T>();
+		return box;
 	}
 
 	static PositionGUIByWorldPoint Place(GameObject go, Camera camera, OffsetAnchor anchor, Vector2 offset) {
@@ -108,10 +108,11 @@ public static class Levels {
 		guiCamera.orthographic = true;
 		guiCamera.orthographicSize = Screen.height / 2f;
 
+		GameObject bannerPrefab = Make("AdBannerPrefab", Vector3.zero);
+		bannerPrefab.active = false;
 		GameObject adManager = Make("AdManager", Vector3.zero);
-		adManager.AddComponent<AdManager>().m_androidAdManagerPrefab = Make("AdBannerPrefab", Vector3.zero).transform;
+		adManager.AddComponent<AdManager>().m_androidAdManagerPrefab = bannerPrefab.transform;
 		adManager.AddComponent<DisplayMetrics>();
-		adManager.GetComponent<AdManager>().m_androidAdManagerPrefab.gameObject.active = false;
 
 		GameObject puzzleList = Make("PuzzleList", Vector3.zero);
 		Make("PuzzleButton", new Vector3(0, 100, 0), puzzleList.transform);
@@ -197,7 +198,7 @@ public static class Levels {
 		characterController.height = 1.5f;
 		car.AddComponent<SplinePathFollower>().m_splinePath = path;
 		GameObject trigger = Make(name + "Trigger", position + new Vector3(0, 0.75f, 0), car.transform, ACTOR_LAYER);
-		Box<BoxCollider>(trigger, new Vector3(2, 1.5f, 4), true);
+		Box(trigger, new Vector3(2, 1.5f, 4), true);
 		trigger.AddComponent<CarCollisionHandler>();
 		ActorController actor = car.AddComponent<ActorController>();
 		actor.m_actorSound = Clip(soundName);
@@ -264,14 +265,14 @@ public static class Levels {
 			// left at the tray's middle less half the width), so a piece, and its slot's hole, hang down-right of
 			// the position.
 			Vector3 pivot = new Vector3(sizes[i].x / 2, -sizes[i].y / 2, 0);
-			Box<BoxCollider>(piece, sizes[i]).center = pivot;
-			Box<BoxCollider>(puzzlePiece.m_puzzleSlot.gameObject, sizes[i]).center = pivot;
+			Box(piece, sizes[i]).center = pivot;
+			Box(puzzlePiece.m_puzzleSlot.gameObject, sizes[i]).center = pivot;
 			piece.AddComponent<MeshRenderer>();
 			gameControl.m_puzzlePieces[i] = puzzlePiece;
 		}
 
 		GameObject arrow = Make("SliderBackArrow", new Vector3(0, 0, GameControl.s_inactivePieceDepth), null, SLIDER_LAYER);
-		Box<BoxCollider>(arrow, new Vector3(60, 60, 1));
+		Box(arrow, new Vector3(60, 60, 1));
 		arrow.AddComponent<MeshRenderer>();
 		Place(arrow, puzzleCamera, OffsetAnchor.TopLeft, new Vector2(160, -40));
 		gameControl.m_sliderBackArrow = arrow.transform;
@@ -338,7 +339,7 @@ public static class Levels {
 		AnimationSpeed animationSpeed = figureObject.AddComponent<AnimationSpeed>();
 		animationSpeed.animationTarget = figureAnimation;
 		animationSpeed.speed = 0.5f;
-		Box<BoxCollider>(Make("FigureCollider", new Vector3(10, 1, 10), figureObject.transform, ACTOR_LAYER), new Vector3(1, 2, 1));
+		Box(Make("FigureCollider", new Vector3(10, 1, 10), figureObject.transform, ACTOR_LAYER), new Vector3(1, 2, 1));
 		ActorController figure = figureObject.AddComponent<ActorController>();
 		figure.m_actorSound = Clip("figureGiggle");
 		figure.m_poseAnimation = "Idle";

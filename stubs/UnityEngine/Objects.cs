@@ -151,11 +151,12 @@ namespace UnityEngine {
 			set {
 				if(m_active == value || m_destroyed) return;
 				m_active = value;
-				foreach(Component c in m_components.ToArray()) {
-					if(!m_active) break;
-					Host.Wake(c);
-				}
-				if(!value) {
+				if(value) {
+					foreach(Component c in m_components.ToArray()) {
+						if(!m_active) break;
+						Host.Wake(c);
+					}
+				} else {
 					foreach(Component c in m_components.ToArray()) {
 						Behaviour b = c as Behaviour;
 						if(null != b && b.m_awoken && b.enabled) Host.Send(b, "OnDisable", null);

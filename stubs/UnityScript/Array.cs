@@ -15,7 +15,6 @@ namespace UnityScript.Lang
         public object this[int index]
         {
             get { return m_items[index]; }
-            set { m_items[index] = value; }
         }
 
         public void Push(object item)
