@@ -61,6 +61,8 @@ public class AndroidSoundPool : MonoBehaviour {
 			// Sounds are keyed by file name without extension, so clips must be named to match; a
 			// duplicate name throws on Add.
 			m_soundIndices.Add(System.IO.Path.GetFileNameWithoutExtension(filePath), m_soundPool.Call<int>("load", new object[] {fd, PRIORITY_NORMAL}));
+
+			fd.Call("close");
 		}
 	}
 
@@ -118,6 +120,9 @@ public class AndroidSoundPool : MonoBehaviour {
 		++m_frameCount;
 
 		int currentPlayCount = IncrementPlayCount(audioSource);
+
+		// A looping stream never ends on its own, so it stays tracked until Stop.
+		if(audioSource.loop) yield break;
 
 		// Waits the clip length scaled by timeScale, so at timeScale 0 the wait never ends and the
 		// source stays marked as playing.

@@ -90,8 +90,8 @@ public class AudioWrapper : MonoBehaviour {
 
 	public virtual bool IsPlaying(AudioSource audioSource)
 	{
-		// On the pool path this reports tracking state, which ends after the clip length or Stop,
-		// not the native stream state.
+		// On the pool path this reports tracking state, which ends after the clip length (for a
+		// looping source, never) or Stop, not the native stream state.
 		return (m_useSoundPool) ? m_soundPool.IsPlaying(audioSource) : audioSource.isPlaying;
 
 	}

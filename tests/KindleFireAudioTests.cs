@@ -109,6 +109,13 @@ public class KindleFireAudioTests : GameTest {
 		Assert.Equal(7, Count("sound: piecePlacedSparkle" + POOL));
 		Host.Step();
 		Assert.Equal(8, Count("sound: piecePlacedSparkle" + POOL));
+		m_sfx.Stop(m_source);
+		m_source.loop = true;
+		m_sfx.Play(m_source);
+		Run("wait 2.5");
+		Assert.True(m_sfx.IsPlaying(m_source));
+		m_sfx.Stop(m_source);
+		Assert.False(m_sfx.IsPlaying(m_source));
 	}
 
 	[Fact]

@@ -67,6 +67,11 @@ namespace android.content.res {
 		{
 			return m_length;
 		}
+
+		public void close()
+		{
+			// The stand-in's descriptor holds a path, not an open handle, so there is nothing to release.
+		}
 	}
 }
 
