@@ -9,6 +9,7 @@ public class AdManager : MonoBehaviour
     // Locals
     private bool m_userPurchasedUpgrade;
     private bool m_adsShowing;
+    private Transform m_bannerObject;
 
     // Statics
     [NonSerialized]
@@ -97,10 +98,10 @@ public class AdManager : MonoBehaviour
 
         DisplayMetrics displayMetrics = (DisplayMetrics)GetComponent(typeof(DisplayMetrics));
         
-        Transform bannerObject =
+        m_bannerObject =
             (Transform)Instantiate(m_androidAdManagerPrefab, Vector3.zero, Quaternion.identity);
             
-        bannerObject.parent = transform;
+        m_bannerObject.parent = transform;
 
         AdMobAndroid.init(ANDROID_PUBLISHER_ID);
 
@@ -123,13 +124,14 @@ public class AdManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only clears the flag and removes the banner; a later ShowAds creates it again unless the
-    /// upgrade was bought.
+    /// Clears the flag, removes the banner and destroys the prefab instance; a later ShowAds
+    /// creates both again unless the upgrade was bought.
     /// </summary>
     public void DestroyAds()
     {
         m_adsShowing = false;
 
         AdMobAndroid.destroyBanner();
+        Destroy(m_bannerObject.gameObject);
     }
 }

@@ -28,6 +28,7 @@ public class AndroidMediaPlayer : MonoBehaviour
         m_mediaPlayer = new AndroidJavaObject("android.media.MediaPlayer");
         m_mediaPlayer.Call("setDataSource",
                            ajoFileDescriptor, ajoFd.Call<long>("getStartOffset"), ajoFd.Call<long>("getLength"));
+        ajoFd.Call("close");
         // Prepared synchronously so it can be played at once after Initialize.
         m_mediaPlayer.Call("prepare");
 

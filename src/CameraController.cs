@@ -42,7 +42,8 @@ public class CameraController : MonoBehaviour {
 		
 		
 		// A new look target is created on every call and parented to the target, so it moves with
-		// it.
+		// it; the previous one is destroyed.
+		if(null != m_lookTransform) Destroy(m_lookTransform.gameObject);
 		m_lookTransform = new GameObject("CameraLookTarget").transform;
 		m_lookTransform.parent = m_targetTransform;
 		SetLookTransformPosition();
