@@ -109,19 +109,17 @@ public class GameControl : MonoBehaviour {
 		
 		m_sliderBackArrowTolerance *= m_pixelScale;
 		
-		// Despite the name, this is the tray width in pixels: 2 * 100 / 0.015625 = 12800 at the
-		// example scale, so it grows as world units per pixel shrink.
-		float puzzleAreaWidthWorldSpace = 2 * s_halfPuzzleSideWidth / m_pixelScale;
+		// The tray width in pixels, 200 at one world unit a pixel; it grows as world units per
+		// pixel shrink.
+		float puzzleSideWidthPixels = 2 * s_halfPuzzleSideWidth / m_pixelScale;
 		
 		//now scale the camera
-		float aspectScale = puzzleAreaWidthWorldSpace / Screen.width;
+		float aspectScale = puzzleSideWidthPixels / Screen.width;
 		Rect rect = Camera.main.rect;
 		// The main camera's viewport starts after the tray, so the tray and the puzzle area never
 		// overlap on screen.
 		rect.xMin = (aspectScale);
 		Camera.main.rect = rect;
-		
-		DisplayMetrics dm = (DisplayMetrics) GetComponent(typeof(DisplayMetrics));
 		
 		m_sliderBackArrowTolerance /= DisplayMetrics.DpiScale;
 		
@@ -129,7 +127,7 @@ public class GameControl : MonoBehaviour {
 		
 		// Half of the tray's pixel width converted back to world units; slots and background are
 		// shifted right by this much so they land inside the narrowed main viewport.
-		float puzzleAreaWorldWidth = m_pixelScale * Camera.main.rect.xMin * 0.5f *Screen.width;
+		float halfPuzzleSideWorldWidth = m_pixelScale * Camera.main.rect.xMin * 0.5f *Screen.width;
 
 		Vector2 topLeft = (Vector2) m_puzzleCamera.ViewportToWorldPoint(Vector3.up);
 
@@ -164,8 +162,8 @@ public class GameControl : MonoBehaviour {
 			height -= 2 * bounds[arrayIndex].extents.y + padding;
 			
 			position = trans.position;
-			// Puts the piece's centre so its right edge sits at the middle of the tray, measured
-			// from the camera's left edge.
+			// Centres the piece in the tray: its position is its top-left corner, half its width
+			// left of the tray's middle, measured from the camera's left edge.
 			position.x = topLeft.x + s_halfPuzzleSideWidth - bounds[arrayIndex].extents.x;
 			trans.position = position;
 			
@@ -176,13 +174,13 @@ public class GameControl : MonoBehaviour {
 			Vector3 slotPosition = pp.m_puzzleSlot.position;
 			// This runs once per piece in Start, so it must not be repeated, or the slot would be
 			// shifted twice.
-			slotPosition.x = (pp.m_puzzleSlot.position.x) + puzzleAreaWorldWidth;
+			slotPosition.x = (pp.m_puzzleSlot.position.x) + halfPuzzleSideWorldWidth;
 			pp.m_puzzleSlot.position = slotPosition;
 		}
 		
 		//nudge the puzzle background so it moves into the game area
 		Vector3 backgroundPosition = m_puzzleBackground.transform.position;
-		backgroundPosition.x = (m_puzzleBackground.transform.position.x) + puzzleAreaWorldWidth;
+		backgroundPosition.x = (m_puzzleBackground.transform.position.x) + halfPuzzleSideWorldWidth;
 		m_puzzleBackground.transform.position = backgroundPosition;
 		
 		//position the camera
@@ -338,7 +336,7 @@ public class GameControl : MonoBehaviour {
 			//now pan the camera and slide the puzzle side
 			float lerpT = 0;
 	        float start = Camera.main.rect.xMin;
-	        float screenWidth = 2 * s_halfPuzzleSideWidth / m_pixelScale;
+	        float puzzleSideWidthPixels = 2 * s_halfPuzzleSideWidth / m_pixelScale;
 	
 			// Gives the actor sequence a two-second head start before the camera pans.
 			yield return new WaitForSeconds(2);
@@ -359,7 +357,7 @@ public class GameControl : MonoBehaviour {
 		        
 		        // Keeps the tray's right edge glued to the viewport's moving left edge, so the
 		        // tray slides off screen as the view widens.
-		        float lerped = m_puzzleCamera.ScreenToWorldPoint(new Vector3(Camera.main.rect.xMin * Screen.width - screenWidth, 0, 0)).x;
+		        float lerped = m_puzzleCamera.ScreenToWorldPoint(new Vector3(Camera.main.rect.xMin * Screen.width - puzzleSideWidthPixels, 0, 0)).x;
 				Vector3 sidePosition = m_puzzleSide.position;
 				sidePosition.x = lerped;
 				m_puzzleSide.position = sidePosition;
