@@ -17,7 +17,7 @@ public class AndroidSoundPool : MonoBehaviour {
 
 	private Dictionary<AudioSource, int> m_playCounts;
 
-	private int m_frameCount;
+	private int m_playsThisFrame;
 
 	public virtual void Initialize(string[] filePaths)
 	{
@@ -35,7 +35,7 @@ public class AndroidSoundPool : MonoBehaviour {
 
 		m_filePaths = filePaths;
 
-		m_frameCount = 0;
+		m_playsThisFrame = 0;
 
 		LoadSounds(filePaths);
 	}
@@ -48,15 +48,11 @@ public class AndroidSoundPool : MonoBehaviour {
 		AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject assetManager = activity.Call<AndroidJavaObject>("getAssets");
 
-		AndroidJavaObject fd = null;
-
-		string filePath = null;
-
 		for(int soundIter = 0; soundIter < filePaths.Length; ++soundIter)
 		{
-			filePath = filePaths[soundIter];
+			string filePath = filePaths[soundIter];
 
-			fd = assetManager.Call<AndroidJavaObject>("openFd", filePath);
+			AndroidJavaObject fd = assetManager.Call<AndroidJavaObject>("openFd", filePath);
 
 			// Sounds are keyed by file name without extension, so clips must be named to match; a
 			// duplicate name throws on Add.
@@ -92,11 +88,11 @@ public class AndroidSoundPool : MonoBehaviour {
 
 	public virtual IEnumerator PlayOneShot(AudioClip audioClip, float volume, int priority)
 	{
-		while(m_frameCount > 4) yield return null;
+		while(m_playsThisFrame > 4) yield return null;
 
 		m_soundPool.Call<int>("play", new object[] {GetSoundIdForClip(audioClip), volume, volume, priority, 0, 1.0f});
 
-		++m_frameCount;
+		++m_playsThisFrame;
 	}
 
 	public virtual IEnumerator Play(AudioSource audioSource, float volume, int priority)
@@ -104,9 +100,9 @@ public class AndroidSoundPool : MonoBehaviour {
 		// A source already tracked as playing is not started again.
 		if(m_sourceToStreamId.ContainsKey(audioSource)) yield break;
 
-		if(m_frameCount > 4)
+		if(m_playsThisFrame > 4)
 		{
-			while(m_frameCount > 4) yield return null;
+			while(m_playsThisFrame > 4) yield return null;
 
 			// Rechecked after waiting, since another call may have started this source meanwhile.
 			if(m_sourceToStreamId.ContainsKey(audioSource)) yield break;
@@ -117,7 +113,7 @@ public class AndroidSoundPool : MonoBehaviour {
 
 		m_sourceToStreamId.Add(audioSource, streamId);
 
-		++m_frameCount;
+		++m_playsThisFrame;
 
 		int currentPlayCount = IncrementPlayCount(audioSource);
 
@@ -180,7 +176,7 @@ public class AndroidSoundPool : MonoBehaviour {
 	public virtual void Update()
 	{
 		// Per-frame play budget resets here.
-		m_frameCount = 0;
+		m_playsThisFrame = 0;
 	}
 
 	public virtual void OnDestroy()
