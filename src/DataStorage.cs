@@ -81,52 +81,52 @@ public class DataStorage : MonoBehaviour {
 
     public static int ReadIntFile(string fileName)
     {
-        return EasySave.loadInt(fileName); ;
+        return EasySave.loadInt(fileName);
     }
 
     public static void WriteIntFile(string fileName, int data)
     {
-        EasySave.saveInt(data, fileName); ;
+        EasySave.saveInt(data, fileName);
     }
 
     public static int[] ReadIntArrayFile(string fileName)
     {
         // The array readers return null for a missing file; ReadIntFile has no such check.
-        return EasySave.fileExists(fileName) ? EasySave.loadIntArray(fileName) : null; ;
+        return EasySave.fileExists(fileName) ? EasySave.loadIntArray(fileName) : null;
     }
 
     public static void WriteIntArrayFile(string fileName, int[] data)
     {
-        EasySave.save(data, fileName); ;
+        EasySave.save(data, fileName);
     }
 
     public static float[] ReadFloatArrayFile(string fileName)
     {
-        return EasySave.fileExists(fileName) ? EasySave.loadFloatArray(fileName) : null; ;
+        return EasySave.fileExists(fileName) ? EasySave.loadFloatArray(fileName) : null;
     }
 
     public static void WriteFloatArrayFile(string fileName, float[] data)
     {
-        EasySave.save(data, fileName); ;
+        EasySave.save(data, fileName);
     }
 
     public static bool[] ReadBooleanArrayFile(string fileName)
     {
-        return EasySave.fileExists(fileName) ? EasySave.loadBoolArray(fileName) : null; ;
+        return EasySave.fileExists(fileName) ? EasySave.loadBoolArray(fileName) : null;
     }
 
     public static void WriteBooleanArrayFile(string fileName, bool[] data)
     {
-        EasySave.save(data, fileName); ;
+        EasySave.save(data, fileName);
     }
 
     public static string[] ReadStringArrayFile(string fileName)
     {
-        return EasySave.fileExists(fileName) ? EasySave.loadStringArray(fileName) : null; ;
+        return EasySave.fileExists(fileName) ? EasySave.loadStringArray(fileName) : null;
     }
 
     public static void WriteStringArrayFile(string fileName, string[] data)
     {
-        EasySave.save(data, fileName); ;
+        EasySave.save(data, fileName);
     }
 }
