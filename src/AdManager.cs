@@ -96,8 +96,6 @@ public class AdManager : MonoBehaviour
     {
         m_adsShowing = true;
 
-        DisplayMetrics displayMetrics = (DisplayMetrics)GetComponent(typeof(DisplayMetrics));
-        
         m_bannerObject =
             (Transform)Instantiate(m_androidAdManagerPrefab, Vector3.zero, Quaternion.identity);
             
@@ -105,7 +103,7 @@ public class AdManager : MonoBehaviour
 
         AdMobAndroid.init(ANDROID_PUBLISHER_ID);
 
-        AdMobAndroidAd bannerSize = new AdMobAndroidAd();
+        AdMobAndroidAd bannerSize;
         // Wider banner formats are chosen only on tablets whose screen is wide enough: 468 to 727
         // pixels gets IABBanner, 728 or more gets IABLeader.
         if (DisplayMetrics.IsTablet && Screen.width >= 468)
