@@ -47,10 +47,7 @@ public class PositionGUIByWorldPoint : MonoBehaviour {
 		
 		Vector3 position = this.transform.position;
 		position.x = origin.x + m_offset.x;
-		this.transform.position = position;
-		float y = origin.y + m_offset.y;
-		position = this.transform.position;
-		position.y = y;
+		position.y = origin.y + m_offset.y;
 		this.transform.position = position;
     }
 
