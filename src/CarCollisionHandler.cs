@@ -22,15 +22,15 @@ public class CarCollisionHandler : MonoBehaviour {
 
 		if(null == otherColliderParentTransform) return;
 
-		SplinePathFollower root = (SplinePathFollower) otherColliderParentTransform.GetComponent(typeof(SplinePathFollower));
+		SplinePathFollower otherSplinePathFollower = (SplinePathFollower) otherColliderParentTransform.GetComponent(typeof(SplinePathFollower));
 
-		if(null == root)
+		if(null == otherSplinePathFollower)
 		{
 			return;
 		}
 
         // Cars on different paths only honk, and only when the owner is the primary actor.
-        if (root.m_splinePath != m_splinePathFollower.m_splinePath)
+        if (otherSplinePathFollower.m_splinePath != m_splinePathFollower.m_splinePath)
         {
 			ActorController ownerActorController = (ActorController) transform.parent.GetComponent(typeof(ActorController));
 
@@ -38,14 +38,14 @@ public class CarCollisionHandler : MonoBehaviour {
 
 			if(!ownerActorController.m_isPrimaryActor) return;
 
-			ActorController otherActorComponent = (ActorController) root.transform.GetComponent(typeof(ActorController));
+			ActorController otherActorComponent = (ActorController) otherSplinePathFollower.transform.GetComponent(typeof(ActorController));
 
 			if(null == otherActorComponent) return;
 
 			otherActorComponent.PlayPassingHonk();
 		}else{
 			float speed = m_splinePathFollower.GetSpeed();
-			float otherSpeed = root.GetSpeed();
+			float otherSpeed = otherSplinePathFollower.GetSpeed();
 
 			// On the same path the faster car slows to the slower one's speed, so they don't
 			// overlap.
@@ -53,7 +53,7 @@ public class CarCollisionHandler : MonoBehaviour {
 			{
 				m_splinePathFollower.SetSpeed(otherSpeed);
 			}else{
-				root.SetSpeed(speed);
+				otherSplinePathFollower.SetSpeed(speed);
 			}
 		}
 	}
