@@ -94,8 +94,7 @@ public class BackgroundAudioWrapper : MonoBehaviour {
 
 	public virtual float GetClipLength()
 	{
-		// Both branches return whatever units their player reports; callers mixing paths should
-		// account for that.
+		// Seconds on both paths; GetDuration converts the media player's milliseconds.
 		return (m_useMediaPlayer) ? m_mediaPlayer.GetDuration() : m_audioSource.clip.length;
 	}
 
