@@ -118,7 +118,7 @@ public class GameControl : MonoBehaviour {
 		Rect rect = Camera.main.rect;
 		// The main camera's viewport starts after the tray, so the tray and the puzzle area never
 		// overlap on screen.
-		rect.xMin = (aspectScale);
+		rect.xMin = aspectScale;
 		Camera.main.rect = rect;
 		
 		m_sliderBackArrowTolerance /= DisplayMetrics.DpiScale;
@@ -174,13 +174,13 @@ public class GameControl : MonoBehaviour {
 			Vector3 slotPosition = pp.m_puzzleSlot.position;
 			// This runs once per piece in Start, so it must not be repeated, or the slot would be
 			// shifted twice.
-			slotPosition.x = (pp.m_puzzleSlot.position.x) + halfPuzzleSideWorldWidth;
+			slotPosition.x = pp.m_puzzleSlot.position.x + halfPuzzleSideWorldWidth;
 			pp.m_puzzleSlot.position = slotPosition;
 		}
 		
 		//nudge the puzzle background so it moves into the game area
 		Vector3 backgroundPosition = m_puzzleBackground.transform.position;
-		backgroundPosition.x = (m_puzzleBackground.transform.position.x) + halfPuzzleSideWorldWidth;
+		backgroundPosition.x = m_puzzleBackground.transform.position.x + halfPuzzleSideWorldWidth;
 		m_puzzleBackground.transform.position = backgroundPosition;
 		
 		//position the camera
@@ -403,8 +403,8 @@ public class GameControl : MonoBehaviour {
 			Vector3 arrowPosition = m_sliderBackArrow.position;
 			// The arrow is clamped between the target on the left and its starting x on the right,
 			// so it can only move toward the exit.
-			if(xSlider < m_sliderBackArrowTargetTransform.position.x) arrowPosition.x = (m_sliderBackArrowTargetTransform.position.x);
-			else if(xSlider > m_originalSliderBackArrowPosition.x) arrowPosition.x = (m_originalSliderBackArrowPosition.x);
+			if(xSlider < m_sliderBackArrowTargetTransform.position.x) arrowPosition.x = m_sliderBackArrowTargetTransform.position.x;
+			else if(xSlider > m_originalSliderBackArrowPosition.x) arrowPosition.x = m_originalSliderBackArrowPosition.x;
 			else arrowPosition.x = xSlider;
 			m_sliderBackArrow.position = arrowPosition;
 		}
